@@ -25,27 +25,18 @@ public class ScoreManager : MonoBehaviour {
     /// </summary>
     public void SortScores() {
 
-        if (levelDict.ContainsKey(currentPlayer)) {
-            if (levelDict[currentPlayer] < LevelManager.level) {
-                levelDict[currentPlayer] = LevelManager.level;
-            }
-            // Indexing assumes the other three dictionaries hold the player whenever levelDict
-            // does; after trimming they can differ and this throws.
-            if (timeDict[currentPlayer] < LevelManager.totalTime) {
-                timeDict[currentPlayer] = LevelManager.totalTime;
-            }
-            if (comboDict[currentPlayer] < LevelManager.hiCombo) {
-                comboDict[currentPlayer] = LevelManager.hiCombo;
-            }
-            if (poppedDict[currentPlayer] < LevelManager.totalKills) {
-                poppedDict[currentPlayer] = LevelManager.totalKills;
-            }
+        // Each figure merges on its own: a player can be kept in one top five and trimmed from another.
+        if (!levelDict.ContainsKey(currentPlayer) || levelDict[currentPlayer] < LevelManager.level) {
+            levelDict[currentPlayer] = LevelManager.level;
         }
-        else {
-            levelDict.Add(currentPlayer, LevelManager.level);
-            timeDict.Add(currentPlayer, LevelManager.totalTime);
-            comboDict.Add(currentPlayer, LevelManager.hiCombo);
-            poppedDict.Add(currentPlayer, LevelManager.totalKills);
+        if (!timeDict.ContainsKey(currentPlayer) || timeDict[currentPlayer] < LevelManager.totalTime) {
+            timeDict[currentPlayer] = LevelManager.totalTime;
+        }
+        if (!comboDict.ContainsKey(currentPlayer) || comboDict[currentPlayer] < LevelManager.hiCombo) {
+            comboDict[currentPlayer] = LevelManager.hiCombo;
+        }
+        if (!poppedDict.ContainsKey(currentPlayer) || poppedDict[currentPlayer] < LevelManager.totalKills) {
+            poppedDict[currentPlayer] = LevelManager.totalKills;
         }
 
         // Each stat is ranked on its own, so a player can stay in one top five and be dropped from

@@ -42,6 +42,7 @@ public class UIManager : MonoBehaviour {
 
     ColorManager cm; // color/palette stuff
     ScoreManager sc; // high score stuff
+    Coroutine waitToFade, fade; // the message's delay and fade, stopped when a new message comes
 
 
 
@@ -237,11 +238,13 @@ public class UIManager : MonoBehaviour {
     // shows the text for 3 seconds and then fades it out
     public void ShowText(Text text)
     {
-        StopCoroutine("WaitToFadeText");
-        StopCoroutine("FadeText");
+        if (waitToFade != null)
+            StopCoroutine(waitToFade);
+        if (fade != null)
+            StopCoroutine(fade);
         // The delay and the fade both use real time, so the message fades even while the game is
         // paused.
-        StartCoroutine(WaitToFadeText(text));
+        waitToFade = StartCoroutine(WaitToFadeText(text));
     }
 
     IEnumerator WaitToFadeText(Text text)
@@ -257,7 +260,7 @@ public class UIManager : MonoBehaviour {
         Color endColor = new Color(text.color.r, text.color.g, text.color.b, 0f);
         
         // fade it out over 2 seconds
-        StartCoroutine(FadeText(text, endColor, 2f));
+        fade = StartCoroutine(FadeText(text, endColor, 2f));
     }
 
 

@@ -280,6 +280,12 @@ public class JobTests : SceneTest {
         Wait(1.1f);
         Assert.Equal(0, ui.topCombo.color.a);
 
+        ui.ShowText(ui.topCombo);
+        Wait(2f);
+        ui.ShowText(ui.topCombo);
+        Wait(2.9f);
+        Assert.Equal(1, ui.topCombo.color.a);
+
         Time.timeScale = 1;
         ui.OpenCombo(1f);
         Assert.True(ui.comboPanel.activeSelf);

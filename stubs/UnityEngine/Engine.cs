@@ -176,8 +176,13 @@ namespace UnityEngine {
             return c;
         }
 
-        public void StopCoroutine(string methodName) {
-            Engine.coroutines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
+        /// <summary>
+        /// As in Unity, stops only the coroutines started by name; this stand-in starts none that way.
+        /// </summary>
+        public void StopCoroutine(string methodName) { }
+
+        public void StopCoroutine(Coroutine routine) {
+            Engine.coroutines.Remove(routine);
         }
 
         public void Invoke(string methodName, float time) {

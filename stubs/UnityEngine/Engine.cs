@@ -176,11 +176,6 @@ namespace UnityEngine {
             return c;
         }
 
-        /// <summary>
-        /// As in Unity, stops only the coroutines started by name; this stand-in starts none that way.
-        /// </summary>
-        public void StopCoroutine(string methodName) { }
-
         public void StopCoroutine(Coroutine routine) {
             Engine.coroutines.Remove(routine);
         }

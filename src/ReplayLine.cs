@@ -111,8 +111,7 @@ public class ReplayLine : MonoBehaviour {
             renderer.endWidth = 0.1f;
             renderer.startColor = segs[i].startColor;
             renderer.endColor = segs[i].endColor;
-            Vector3[] positions = segs[i].nodes.ToArray();
-            renderer.SetPositions(positions);
+            renderer.SetPositions(segs[i].nodes.ToArray());
         }
 
         StartCoroutine(Grow(2f));

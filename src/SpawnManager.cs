@@ -126,13 +126,12 @@ public class SpawnManager : MonoBehaviour {
 
         Vector3 puSpawnPos = puSpawnpoints.GetChild(puSpawnIndex).position;
 
-        float spawnSpeed = puSpeed;
         Transform go = SpawnTransform("Pickup", pickup);
         go.GetComponent<Collider2D>().enabled = false;
         // Starts at 45 times scale, unlike normal pickups, which keep the pooled prefab scale.
         go.localScale = new Vector3(45f, 45f, 1f);
 
-        SetPositionSpeedColorAndColorIndex(go, puSpawnPos, spawnSpeed, spawnColor, spawnColorIndex);
+        SetPositionSpeedColorAndColorIndex(go, puSpawnPos, puSpeed, spawnColor, spawnColorIndex);
 
         return go;
     }
@@ -155,10 +154,9 @@ public class SpawnManager : MonoBehaviour {
 
         Vector3 puSpawnPos = puSpawnpoints.GetChild(puSpawnIndex).position;
 
-        float spawnSpeed = puSpeed;
         Transform go = SpawnTransform("Pickup", pickup);
 
-        SetPositionSpeedColorAndColorIndex(go, puSpawnPos, spawnSpeed, spawnColor, spawnColorIndex);
+        SetPositionSpeedColorAndColorIndex(go, puSpawnPos, puSpeed, spawnColor, spawnColorIndex);
     }
 
     public void SpawnGib(string obj, Transform tr, Vector3 pos, float time = 1f) {
@@ -193,8 +191,7 @@ public class SpawnManager : MonoBehaviour {
     }
 
     Transform SpawnTransform(string obj, Transform t) {
-        Transform newTr = PoolManager.Pools[obj].Spawn(t);
-        return newTr;
+        return PoolManager.Pools[obj].Spawn(t);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The game's scenes, wired as the Inspector would: scene 0 is the first screen, scene 1 the game with
-/// what the jobs use. Art is a blank placeholder: sprites are plain colours, clips are silent.
+/// what its features use. Art is a blank placeholder: sprites are plain colours, clips are silent.
 /// </summary>
 public static class Scenes {
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules and edge cases that the jobs rest on.
+/// The rules and edge cases that the game's features rest on.
 /// </summary>
 public class RuleTests : SceneTest {
 

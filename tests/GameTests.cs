@@ -7,9 +7,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test a job of the game, through the scene the start loads.
+/// One test for each thing the game does, through the scene the start loads.
 /// </summary>
-public class JobTests : SceneTest {
+public class GameTests : SceneTest {
 
     [Fact]
     public void ShieldGrowsInAndResetsWhenDespawned() {
